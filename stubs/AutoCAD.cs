@@ -56,11 +56,10 @@ namespace Autodesk.AutoCAD.ApplicationServices
         /// Opens a drawing as the CAD does: it becomes the active one, then DocumentCreated fires.
         /// The stand-in reads no file.
         /// </summary>
-        public Document Open(string FileName)
+        public void Open(string FileName)
         {
             this._MdiActiveDocument = new Document();
             this.DocumentCreated?.Invoke(this, new DocumentCollectionEventArgs());
-            return this._MdiActiveDocument;
         }
     }
 }
