@@ -34,7 +34,7 @@ namespace TORTERIO.CBox
             {
                 // Any language code starting with "DE", in any case, selects the German text; all
                 // others get English.
-                return !Operators.ConditionalCompareObjectEqual(CBoxBase.LanguageCodeShort.ToUpper().StartsWith("DE"), (object)true, false) ? "Event: DWG open" : "Event: DWG Öffnen";
+                return !CBoxBase.LanguageCodeShort.ToUpper().StartsWith("DE") ? "Event: DWG open" : "Event: DWG Öffnen";
             }
         }
 
@@ -42,7 +42,7 @@ namespace TORTERIO.CBox
         {
             get
             {
-                return !Operators.ConditionalCompareObjectEqual(CBoxBase.LanguageCodeShort.ToUpper().StartsWith("DE"), (object)true, false) ? this.AcScriptItemGroupName + ": " + "\r\n" + "Event: DWG open" : this.AcScriptItemGroupName + ": " + "\r\n" + "Event: DWG Öffnen";
+                return !CBoxBase.LanguageCodeShort.ToUpper().StartsWith("DE") ? this.AcScriptItemGroupName + ": " + "\r\n" + "Event: DWG open" : this.AcScriptItemGroupName + ": " + "\r\n" + "Event: DWG Öffnen";
             }
         }
 
@@ -67,14 +67,14 @@ namespace TORTERIO.CBox
         {
             get
             {
-                return !Operators.ConditionalCompareObjectEqual(CBoxBase.LanguageCodeShort.ToUpper().StartsWith("DE"), (object)true, false) ? "Event: DWG open" : "Event: DWG Öffnen";
+                return !CBoxBase.LanguageCodeShort.ToUpper().StartsWith("DE") ? "Event: DWG open" : "Event: DWG Öffnen";
             }
         }
 
         public override string AcScriptItemDescriptionsLong()
         {
             string str;
-            if (Operators.ConditionalCompareObjectEqual(CBoxBase.LanguageCodeShort.ToUpper().StartsWith("DE"), (object)true, false))
+            if (CBoxBase.LanguageCodeShort.ToUpper().StartsWith("DE"))
             {
                 str = "Diese Funktion, wenn im Tree unter dem Hauptknoten 'EVENTS' eingefügt, aktiviert den Event für 'DWG Öffnen'" + "\r\n" + "\r\n" + "Alle CBox-Funktionen, die hier untergeordnet sind, werden automatisch durchgeführt, wenn eine DWG-Datei geöffnet wird/wurde.";
             }

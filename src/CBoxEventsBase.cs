@@ -30,7 +30,7 @@ namespace TORTERIO.CBox
         {
             this._TORTERIORegAppName = "CBox_Advanced";
             this._TORTERIORegAppID = "5930";
-            this.pNode = (System.Windows.Forms.TreeNode)null;
+            this.pNode = null;
             this.pEventHandlerIsActive = false;
         }
 
