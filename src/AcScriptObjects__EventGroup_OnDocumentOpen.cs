@@ -209,7 +209,7 @@ namespace TORTERIO.CBox
         {
             if (this.pEventHandlerActive)
                 return;
-            Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle += new System.EventHandler(this.CommandEndReached);
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle += new System.EventHandler(this.QuiescentReached);
             Debug.Print("EventHandler pEventHandlerActive = True");
             this.pEventHandlerActive = true;
         }
@@ -218,7 +218,7 @@ namespace TORTERIO.CBox
         {
             if (!this.pEventHandlerActive)
                 return;
-            Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle -= new System.EventHandler(this.CommandEndReached);
+            Autodesk.AutoCAD.ApplicationServices.Core.Application.Idle -= new System.EventHandler(this.QuiescentReached);
             Debug.Print("EventHandler pEventHandlerActive = False");
             this.pEventHandlerActive = false;
         }
@@ -227,7 +227,7 @@ namespace TORTERIO.CBox
         /// Runs on the first idle after a document was created, so the tools start only once the
         /// drawing has finished opening.
         /// </summary>
-        private void CommandEndReached(object sender, EventArgs e)
+        private void QuiescentReached(object sender, EventArgs e)
         {
             Debug.Print("QuiescentReached.");
             // Unsubscribe before sending the command; otherwise every later idle, including those
