@@ -1,13 +1,10 @@
 #nullable disable
 using System;
 using System.Diagnostics;
-using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
-using System.Runtime.CompilerServices;
 using CBoxToolsCAD;
 using Autodesk.AutoCAD.ApplicationServices;
 using TORTERIO.TORTERIOAcadConn;
-using System.Windows.Forms;
 
 namespace TORTERIO.CBox
 {

@@ -2,9 +2,7 @@
 using System;
 using System.ComponentModel;
 using System.Diagnostics;
-using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
-using System.Runtime.CompilerServices;
 using CBoxToolsCAD;
 
 namespace TORTERIO.CBox

@@ -1,6 +1,4 @@
 #nullable disable
-using System.Windows.Forms;
-
 namespace TORTERIO.CBox
 {
     public class EventTools
