@@ -138,7 +138,7 @@ namespace TORTERIO.CBox
         [DisplayName("Active")]
         [Description("Defines if this event has to be handled or should be disabled\r\nGibt an, ob dieser Event aktiv sein soll.")]
         [Category("Function-Details")]
-        public bool UserDef_FunctionEnabled
+        public new bool UserDef_FunctionEnabled
         {
             get
             {
